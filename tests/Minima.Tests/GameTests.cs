@@ -125,8 +125,9 @@ namespace Minima.Tests
         public void EnemiesComeInFlyLeftAndAreDropped()
         {
             StartGame();
+            var generator = Field<EnemyGenerator>("_enemyGenerator");
             var speed = typeof(EnemyGenerator).GetField("_speed", BindingFlags.NonPublic | BindingFlags.Instance);
-            Assert.Equal(2.5, (double)speed.GetValue(Field<EnemyGenerator>("_enemyGenerator")));
+            Assert.Equal(2.5, (double)speed.GetValue(generator));
 
             // The first spawns 25 to 49 ticks into the game, at the right edge.
             Tick(24);
@@ -139,7 +140,7 @@ namespace Minima.Tests
             Tick();
             Assert.Equal(x - enemy.Speed, enemy.X, 6);
             // The base speed has risen by 0.0005 a tick in play.
-            Assert.Equal(2.5 + 50 * 0.0005, (double)speed.GetValue(Field<EnemyGenerator>("_enemyGenerator")), 6);
+            Assert.Equal(2.5 + 50 * 0.0005, (double)speed.GetValue(generator), 6);
 
             enemy.X = -40;
             Tick();
