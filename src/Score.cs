@@ -26,9 +26,12 @@ namespace Minima
 
         public override void Draw(Surface video)
         {
-            // Text is rendered again every frame because the score changes each tick.
-            var drawScore = ConsolaMonoBold.Render($"SCORE: {CurrentScore, 8}", Color.White);
-            video.Blit(drawScore, new Point(480, 15));
+            // Text is rendered again every frame because the score changes each tick, and freed
+            // once blitted so the native surfaces do not pile up.
+            using (var drawScore = ConsolaMonoBold.Render($"SCORE: {CurrentScore, 8}", Color.White))
+            {
+                video.Blit(drawScore, new Point(480, 15));
+            }
         }
     }
 }

@@ -10,9 +10,9 @@ namespace SdlDotNet.Graphics
 {
     /// <summary>
     /// An SDL surface: an image, rendered text or the screen. All but the screen are freed when
-    /// collected, since the game renders new text every frame.
+    /// disposed, or else when collected.
     /// </summary>
-    public class Surface
+    public class Surface : IDisposable
     {
         internal readonly IntPtr Handle;
 
@@ -33,8 +33,8 @@ namespace SdlDotNet.Graphics
             }
             else
             {
-                // Tells the collector of the pixels it cannot see, so text rendered each frame is
-                // collected before it piles up.
+                // Tells the collector of the pixels it cannot see, so surfaces left undisposed are
+                // collected before they pile up.
                 _bytes = (long)Width * Height * 4;
                 GC.AddMemoryPressure(_bytes);
             }
@@ -44,6 +44,13 @@ namespace SdlDotNet.Graphics
         {
             Sdl.SDL_FreeSurface(Handle);
             GC.RemoveMemoryPressure(_bytes);
+        }
+
+        public void Dispose()
+        {
+            Sdl.SDL_FreeSurface(Handle);
+            GC.RemoveMemoryPressure(_bytes);
+            GC.SuppressFinalize(this);
         }
 
         // Tao's SDL_Surface is packed for 32-bit machines, so the fields are read at SDL's own
