@@ -51,7 +51,7 @@ namespace Minima
                 {
                     // Windows are 6 by 16 after the 2-pixel inset; rX = 1, 3, ..., 11 gives six
                     // columns at x offsets 10 to 110.
-                    var rectangle = new Rectangle(new Point(rX, y), new Size(10, 20));
+                    var rectangle = new Rectangle(new Point(0, 0), new Size(10, 20));
                     rectangle.Inflate(-2, -2);
                     rectangle.Offset(x + rX * 10, top + y * 20);
                     // Out of 10: 1 lit yellow, 4 black, 5 dark grey.
