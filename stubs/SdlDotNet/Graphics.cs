@@ -42,15 +42,19 @@ namespace SdlDotNet.Graphics
 
         ~Surface()
         {
-            Sdl.SDL_FreeSurface(Handle);
-            GC.RemoveMemoryPressure(_bytes);
+            Free();
         }
 
         public void Dispose()
         {
+            Free();
+            GC.SuppressFinalize(this);
+        }
+
+        private void Free()
+        {
             Sdl.SDL_FreeSurface(Handle);
             GC.RemoveMemoryPressure(_bytes);
-            GC.SuppressFinalize(this);
         }
 
         // Tao's SDL_Surface is packed for 32-bit machines, so the fields are read at SDL's own
