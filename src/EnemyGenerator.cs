@@ -28,11 +28,11 @@ namespace Minima
         public void Initialize()
         {
             _speed = 2.5;
-            SetSpawnInvterval();
+            SetSpawnInterval();
             _spawnTimer = _spawnInterval;
         }
 
-        private void SetSpawnInvterval()
+        private void SetSpawnInterval()
         {
             // Upper bound is exclusive: 25 to 49 ticks between spawns.
             _spawnInterval = Program.RandomNumber.Next(25, 50);
@@ -46,7 +46,7 @@ namespace Minima
                 if (_spawnTimer <= 0)
                 {
                     Enemies.Add(new Enemy(_speed));
-                    SetSpawnInvterval();
+                    SetSpawnInterval();
                     // Adding rather than assigning keeps any overshoot below zero, so spawn timing
                     // does not drift.
                     _spawnTimer += _spawnInterval;
