@@ -39,7 +39,7 @@ namespace Minima
         
         public static readonly Random RandomNumber = new Random();
 
-        private static readonly Sound Explosion = new Sound("sounds\\explosion.wav") { Volume = 64 };
+        private static readonly Sound ExplosionSound = new Sound("sounds\\explosion.wav") { Volume = 64 };
 
         private static readonly Music Song = new Music("sounds\\song.wav");
 
@@ -127,7 +127,7 @@ namespace Minima
                         // The offsets place the explosion near the middle of the enemy sprite
                         // rather than its top-left corner.
                         _explosionManager.Explosions.Add(new Explosion(collidedEnemy.X + 26, collidedEnemy.Y + 23));
-                        Explosion.Play();
+                        ExplosionSound.Play();
                     }
 
                     // One heart is lost per tick with any hit, however many enemies hit at once.
