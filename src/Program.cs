@@ -93,8 +93,7 @@ namespace Minima
             // List order is draw order: moon and buildings at the back, then enemies, ship,
             // explosions, hearts and score, with the start menu's dim overlay on top.
             GameObjects.Add(_moon);
-            GameObjects.AddRange(
-                Buildings.Cast<Building>().ToArray());
+            GameObjects.AddRange(Buildings);
             GameObjects.Add(_enemyGenerator);
             GameObjects.Add(_ship);
             GameObjects.Add(_explosionManager);
