@@ -83,12 +83,12 @@ namespace Minima
 
                     // The threshold stops damping once speed is near zero, but speed may keep
                     // flickering around zero since a 0.02 step can overshoot.
-                    if (Math.Abs(_speedX - 0) > .001)
+                    if (Math.Abs(_speedX) > .001)
                     {
                         _speedX -= Damping * (_speedX > 0 ? 1 : -1);
                     }
 
-                    if (Math.Abs(_speedY - 0) > .001)
+                    if (Math.Abs(_speedY) > .001)
                     {
                         _speedY -= Damping * (_speedY > 0 ? 1 : -1);
                     }
